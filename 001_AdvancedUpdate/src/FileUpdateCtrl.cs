@@ -1,0 +1,201 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Windows.Forms;
+
+namespace AdvancedUpdate
+{
+    public partial class FileUpdateCtrl : UserControl
+    {
+        private string _fileName;
+
+        private string _downloadLocation;
+        private string _unzipFolder;
+
+        
+        public FileUpdateCtrl(string fileName, string downloadLocation, string unzipFolder)
+        {
+            
+            _fileName = fileName;
+            _downloadLocation = downloadLocation;
+            _unzipFolder = unzipFolder;
+            InitializeComponent();
+            FileNameET.Text = fileName;
+        }
+
+        public string DownloadLocation
+        {
+            get { return _downloadLocation;}
+            set { _downloadLocation = value; }
+        }
+
+        public string FileName
+        {
+            get { return _fileName; }
+            set { _fileName = value; }
+        }
+
+        private void OnDownloadPB_Click(object sender, EventArgs e)
+        {
+            this.Download();
+        }
+
+        private static string QuoteArgument(string value)
+        {
+            if (value == null)
+            {
+                value = "";
+            }
+            return "\"" + value.Replace("\"", "") + "\"";
+        }
+
+        private static bool IsInsideFolder(string path, string baseFolder)
+        {
+            char[] separators = new char[] { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
+            string fullBase = Path.GetFullPath(baseFolder).TrimEnd(separators) + Path.DirectorySeparatorChar;
+            string fullPath = Path.GetFullPath(path).TrimEnd(separators) + Path.DirectorySeparatorChar;
+            return fullPath.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase);
+        }
+
+        void Client_DownloadFileCompleted(object sender, System.ComponentModel.AsyncCompletedEventArgs e)
+        {
+            try
+            {
+                if (DownloadLocation.ToLower().EndsWith(".zip"))
+                {
+                    //Unpackage.
+                    string appPath = System.Windows.Forms.Application.ExecutablePath;
+                    FileInfo fInfo = new FileInfo(appPath);
+                    DirectoryInfo dInfo = new DirectoryInfo(fInfo.Directory.FullName+"\\update");
+					Process p = new Process();
+					p.StartInfo.WorkingDirectory = dInfo.FullName;
+					p.StartInfo.FileName = dInfo.FullName+"\\7z";
+					if (string.IsNullOrEmpty(_unzipFolder))
+					{
+						p.StartInfo.Arguments = string.Format("x {0} -o.. -aoa", QuoteArgument(fInfo.DirectoryName + "\\" + this.FileName));
+					}
+					else
+					{
+						if (_unzipFolder.ToLower().StartsWith("[drop-ins]"))
+						{
+							_unzipFolder = _unzipFolder.ToLower().Replace("[drop-ins]",FileUpdateCtrl.AccessibleDropInLocation);
+							if (!IsInsideFolder(_unzipFolder, FileUpdateCtrl.AccessibleDropInLocation))
+							{
+								throw new InvalidOperationException("Unzip folder is outside the drop-in folder: " + _unzipFolder);
+							}
+						}
+						else if (!IsInsideFolder(Path.Combine(dInfo.FullName, _unzipFolder), fInfo.DirectoryName))
+						{
+							throw new InvalidOperationException("Unzip folder is outside the program folder: " + _unzipFolder);
+						}
+						p.StartInfo.Arguments = string.Format("x {0} -o{1} -aoa", QuoteArgument(fInfo.DirectoryName + "\\" + this.FileName), QuoteArgument(_unzipFolder));
+					}
+					
+					
+                    p.StartInfo.CreateNoWindow = true;
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.RedirectStandardOutput = true;
+                    p.Start();
+                    if (!p.HasExited)
+                    {
+                        p.WaitForExit(5000);
+                    }
+                }
+
+                this.DownloadProgressBar.Value = 100;
+                this.DownloadPB.Enabled = true;
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+            }
+           
+        }
+		public static string AccessibleDropInLocation
+		{
+			get
+			{
+				string appPath = System.Windows.Forms.Application.ExecutablePath;
+				FileInfo fInfo = new FileInfo(appPath);
+				if (System.IO.Directory.Exists(fInfo.Directory + "\\Drop-Ins"))
+				{
+					return FileUpdateCtrl.ApplicationDataPath + "\\Drop-Ins";
+				}
+				return FileUpdateCtrl.ApplicationDataPath + "\\Templates";
+			}
+		}
+		private static object _appDataPathLock = new object();
+		private static string _applicationDataPath = null;
+		public static string ApplicationDataPath
+		{
+			get
+			{
+				lock (_appDataPathLock)
+				{
+					if(_applicationDataPath == null)
+					{
+						Environment.SpecialFolder dir = Environment.SpecialFolder.ApplicationData;
+						if (System.Environment.OSVersion.Version.Major == 5)
+						{
+							dir = Environment.SpecialFolder.LocalApplicationData;
+						}
+						_applicationDataPath = Environment.GetFolderPath(dir) + "\\LT55-XL\\v2.0\\";
+						if (!Directory.Exists(_applicationDataPath))
+						{
+							_applicationDataPath = _applicationDataPath.Replace("\\LT55-XL\\", "\\LaserTemplator\\");
+						}
+						if (!Directory.Exists(_applicationDataPath))
+						{
+							Directory.CreateDirectory(_applicationDataPath);
+						}
+					}
+					return _applicationDataPath;
+				}
+			}
+			set
+			{
+				_applicationDataPath = value;
+			}
+		}
+
+        void Client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        {
+            DownloadProgressBar.Value = e.ProgressPercentage;
+        }
+
+
+        public void Download()
+        {
+            if (!IsInsideFolder(this.FileName, Directory.GetCurrentDirectory()))
+            {
+                Console.WriteLine("File name is outside the program folder: " + this.FileName);
+                return;
+            }
+            using (WebClient client = new WebClient())
+            {
+                if (this.FileName.Contains("\\"))
+                {
+                    //Build a directory.
+                    string currentBuild = "";
+                    string[] toBuild = this.FileName.Split('\\');
+                    for (int i = 0;i<toBuild.Length-1;i++)
+                    {
+                        currentBuild += toBuild[i] + "\\";
+                        if(!Directory.Exists(currentBuild))
+                        {
+                            Directory.CreateDirectory(currentBuild);
+                        }
+                    }
+                }
+
+                client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(Client_DownloadProgressChanged);
+                client.DownloadFileCompleted += new AsyncCompletedEventHandler(Client_DownloadFileCompleted);
+                client.DownloadFileAsync(new Uri(this.DownloadLocation), this.FileName);
+                this.DownloadPB.Enabled = false;
+            }
+        }
+    }
+}

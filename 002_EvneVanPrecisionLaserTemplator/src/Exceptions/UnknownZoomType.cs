@@ -1,0 +1,15 @@
+namespace EvneVan.PrecisionLaserTemplator.Exceptions
+{
+    using System;
+
+    /// <summary>
+    /// Overrides Message so every instance reports the same fixed text.
+    /// </summary>
+    class UnknownZoomType : Exception
+    {
+        public override string Message
+        {
+            get { return "Unknown Zoom Type"; }
+        }
+    }
+}
