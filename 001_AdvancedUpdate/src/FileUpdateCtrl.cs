@@ -69,13 +69,13 @@ namespace AdvancedUpdate
                     //Unpackage.
                     string appPath = System.Windows.Forms.Application.ExecutablePath;
                     FileInfo fInfo = new FileInfo(appPath);
-                    DirectoryInfo dInfo = new DirectoryInfo(fInfo.Directory.FullName+"\\update");
+                    DirectoryInfo dInfo = new DirectoryInfo(Path.Combine(fInfo.Directory.FullName, "update"));
 					Process p = new Process();
 					p.StartInfo.WorkingDirectory = dInfo.FullName;
-					p.StartInfo.FileName = dInfo.FullName+"\\7z";
+					p.StartInfo.FileName = Path.Combine(dInfo.FullName, "7z");
 					if (string.IsNullOrEmpty(_unzipFolder))
 					{
-						p.StartInfo.Arguments = string.Format("x {0} -o.. -aoa", QuoteArgument(fInfo.DirectoryName + "\\" + this.FileName));
+						p.StartInfo.Arguments = string.Format("x {0} -o.. -aoa", QuoteArgument(Path.Combine(fInfo.DirectoryName, this.FileName)));
 					}
 					else
 					{
@@ -91,7 +91,7 @@ namespace AdvancedUpdate
 						{
 							throw new InvalidOperationException("Unzip folder is outside the program folder: " + _unzipFolder);
 						}
-						p.StartInfo.Arguments = string.Format("x {0} -o{1} -aoa", QuoteArgument(fInfo.DirectoryName + "\\" + this.FileName), QuoteArgument(_unzipFolder));
+						p.StartInfo.Arguments = string.Format("x {0} -o{1} -aoa", QuoteArgument(Path.Combine(fInfo.DirectoryName, this.FileName)), QuoteArgument(_unzipFolder));
 					}
 					
 					
@@ -120,11 +120,11 @@ namespace AdvancedUpdate
 			{
 				string appPath = System.Windows.Forms.Application.ExecutablePath;
 				FileInfo fInfo = new FileInfo(appPath);
-				if (System.IO.Directory.Exists(fInfo.Directory + "\\Drop-Ins"))
+				if (System.IO.Directory.Exists(Path.Combine(fInfo.Directory.FullName, "Drop-Ins")))
 				{
-					return FileUpdateCtrl.ApplicationDataPath + "\\Drop-Ins";
+					return Path.Combine(FileUpdateCtrl.ApplicationDataPath, "Drop-Ins");
 				}
-				return FileUpdateCtrl.ApplicationDataPath + "\\Templates";
+				return Path.Combine(FileUpdateCtrl.ApplicationDataPath, "Templates");
 			}
 		}
 		private static object _appDataPathLock = new object();
@@ -142,10 +142,10 @@ namespace AdvancedUpdate
 						{
 							dir = Environment.SpecialFolder.LocalApplicationData;
 						}
-						_applicationDataPath = Environment.GetFolderPath(dir) + "\\LT55-XL\\v2.0\\";
+						_applicationDataPath = Path.Combine(Environment.GetFolderPath(dir), "LT55-XL", "v2.0") + Path.DirectorySeparatorChar;
 						if (!Directory.Exists(_applicationDataPath))
 						{
-							_applicationDataPath = _applicationDataPath.Replace("\\LT55-XL\\", "\\LaserTemplator\\");
+							_applicationDataPath = _applicationDataPath.Replace(Path.DirectorySeparatorChar + "LT55-XL" + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + "LaserTemplator" + Path.DirectorySeparatorChar);
 						}
 						if (!Directory.Exists(_applicationDataPath))
 						{
@@ -176,14 +176,14 @@ namespace AdvancedUpdate
             }
             using (WebClient client = new WebClient())
             {
-                if (this.FileName.Contains("\\"))
+                if (this.FileName.Contains(Path.DirectorySeparatorChar))
                 {
                     //Build a directory.
                     string currentBuild = "";
-                    string[] toBuild = this.FileName.Split('\\');
+                    string[] toBuild = this.FileName.Split(Path.DirectorySeparatorChar);
                     for (int i = 0;i<toBuild.Length-1;i++)
                     {
-                        currentBuild += toBuild[i] + "\\";
+                        currentBuild += toBuild[i] + Path.DirectorySeparatorChar;
                         if(!Directory.Exists(currentBuild))
                         {
                             Directory.CreateDirectory(currentBuild);

@@ -26,6 +26,8 @@ namespace EvneVan.PrecisionLaserTemplator.Domain
                 outfile.WriteLine("------------------");
                 outfile.WriteLine(string.Format("AREA={0}", settings.AreaName));
                 outfile.WriteLine(string.Format("PERIMETER={0}", settings.PerimeterName));
+                foreach (var colorName in settings.ColorNames)
+                    outfile.WriteLine(string.Format("{0}={1}", getEstimateColor(colorName.Key), colorName.Value));
 
                 outfile.WriteLine("------------");
                 outfile.WriteLine("Unit Prices:");
@@ -35,6 +37,8 @@ namespace EvneVan.PrecisionLaserTemplator.Domain
                 // in full invariant form, not rounded to two places.
                 outfile.WriteLine($"{"Area"}={settings.AreaCost.ToString(CultureInfo.InvariantCulture):N2}");
                 outfile.WriteLine($"{"Perimeter"}={settings.PerimeterCost.ToString(CultureInfo.InvariantCulture):N2}");
+                foreach (var colorCost in settings.ColorCosts)
+                    outfile.WriteLine(string.Format("{0}={1}", getEstimateColor(colorCost.Key), colorCost.Value.ToString(CultureInfo.InvariantCulture)));
 
                 outfile.WriteLine("------------");
                 outfile.WriteLine("Materials:");

@@ -547,6 +547,25 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
                 items2.Add(line);
                 items2.Add(arc);
             }
+            else if (mode == FilletMode.Chamfer)
+            {
+                // The line is cut back by distance from the corner, the arc by that length of
+                // arc, and the two new ends are joined by a straight cut.
+                var cornerAngle = arc.FindAngle(goodTemplatePoint);
+                var turn = distance / arc.Radius * 180 / Math.PI;
+                var lineEnd = new TemplateLine(goodTemplatePoint, lineOtherTemplatePoint).DistanceFromPoint(goodTemplatePoint, distance);
+                if (TemplatePoint.DistanceBetween(line.Point1, lineOtherTemplatePoint) == 0) line.Point2 = lineEnd;
+                else line.Point1 = lineEnd;
+                bool keepStart = TemplatePoint.DistanceBetween(arc.StartPoint, arcOtherTemplatePoint) == 0;
+                if (keepStart) arc.EndAngle = arc.StartAngle + TemplateArc.Normalize(cornerAngle - turn - arc.StartAngle);
+                else arc.StartAngle = arc.EndAngle - TemplateArc.Normalize(arc.EndAngle - cornerAngle - turn);
+                var arcEnd = keepStart ? arc.EndPoint : arc.StartPoint;
+                var chamfer = new TemplateLine(new TemplatePoint(lineEnd.X, lineEnd.Y), new TemplatePoint(arcEnd.X, arcEnd.Y));
+                chamfer.Color = PresenterContext.UserSettings.CurrentColor;
+                items2.Add(line);
+                items2.Add(arc);
+                items2.Add(chamfer);
+            }
             else if (mode == FilletMode.Radius)
             {
                 // Untouched copy of the arc with one end moved to the corner. It is used only to

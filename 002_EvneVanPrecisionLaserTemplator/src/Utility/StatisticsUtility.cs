@@ -6,11 +6,11 @@ using System.Net;
 using EvneVan.PrecisionLaserTemplator.Model;
 using EvneVan.PrecisionLaserTemplator.Presenter;
 
-using Web = EvneVan.Web.Contract.Entity;
 using Service = EvneVan.PrecisionLaserTemplator.ServiceReference1;
 
 namespace EvneVan.PrecisionLaserTemplator.Utility
 {
+    using Web = EvneVan.Web.Contract.Entity;
     public class StatisticsUtility
     {
         public static void SendStatistics()

@@ -1,0 +1,8 @@
+using EvneVan.PrecisionLaserTemplator.Entity;
+
+namespace EvneVan.PrecisionLaserTemplator.Domain
+{
+    public class ShortcutKeysAdapter : XmlEntityAdapter<ShortcutAdapterData>
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace EvneVan.PrecisionLaserTemplator.Entity
+{
+    [Serializable]
+    public class PolyLineCollection : List<Polyline>
+    {
+    }
+}

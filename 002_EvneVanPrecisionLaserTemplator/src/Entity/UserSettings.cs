@@ -1,0 +1,53 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+
+namespace EvneVan.PrecisionLaserTemplator.Entity
+{
+    /// <summary>
+    /// The user's settings. UserSettingsAdapter saves the properties it can write as text; those
+    /// marked Browsable(false) only live while the program runs.
+    /// </summary>
+    public class UserSettings
+    {
+        public UserSettings()
+        {
+            CurrentColor = Color.Black;
+            SaveLocation = string.Empty;
+            PrependToPDFDescription = string.Empty;
+            PrependToPDFFile = string.Empty;
+            DeviceAddress = "127.0.0.1";
+            DevicePort = 5050;
+        }
+
+        public Color CurrentColor { get; set; }
+
+        public string SaveLocation { get; set; }
+
+        public bool IsEncrypted { get; set; }
+
+        public string PrependToPDFDescription { get; set; }
+
+        public string PrependToPDFFile { get; set; }
+
+        public string DeviceAddress { get; set; }
+
+        public int DevicePort { get; set; }
+
+        [Browsable(false)]
+        public bool LT3DEncoderConnected { get; set; }
+
+        [Browsable(false)]
+        public bool OpeningForFileSelection { get; set; }
+
+        public EncryptionSettings EncryptionSettings { get; set; }
+
+        [Browsable(false)]
+        public string Password { get; set; }
+
+        public bool HasFileToPrependToPDF()
+        {
+            return !string.IsNullOrEmpty(PrependToPDFFile) && File.Exists(PrependToPDFFile);
+        }
+    }
+}

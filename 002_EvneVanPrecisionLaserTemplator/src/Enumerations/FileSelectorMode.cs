@@ -1,0 +1,8 @@
+namespace EvneVan.PrecisionLaserTemplator.Enumerations
+{
+    public enum FileSelectorMode
+    {
+        Open,
+        Save
+    }
+}

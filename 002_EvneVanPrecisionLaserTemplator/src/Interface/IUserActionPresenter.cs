@@ -1,0 +1,9 @@
+using EvneVan.PrecisionLaserTemplator.Presenter;
+
+namespace EvneVan.PrecisionLaserTemplator.Interface
+{
+    public interface IUserActionPresenter
+    {
+        void Initialize(IUserActionCtrl control, Template template);
+    }
+}

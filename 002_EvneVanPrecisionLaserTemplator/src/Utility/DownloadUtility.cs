@@ -1,0 +1,28 @@
+using System.IO;
+using System.Net;
+using EvneVan.PrecisionLaserTemplator.Presenter;
+
+namespace EvneVan.PrecisionLaserTemplator.Utility
+{
+    /// <summary>
+    /// Fetches program files from the update site into the program's folder.
+    /// </summary>
+    public static class DownloadUtility
+    {
+        public const string FilesUrl = "http://updates.example/files/";
+
+        /// <summary>
+        /// A failed download throws and leaves no partial file behind.
+        /// </summary>
+        public static void DownloadFile(string fileName)
+        {
+            string target = Path.Combine(PresenterContext.ApplicationPath, fileName);
+            string part = target + ".part";
+            using (WebClient client = new WebClient())
+            {
+                client.DownloadFile(FilesUrl + fileName, part);
+            }
+            File.Move(part, target);
+        }
+    }
+}
