@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using EvneVan.PrecisionLaserTemplator.Enumerations;
 
 namespace EvneVan.PrecisionLaserTemplator.Entity
 {
@@ -22,16 +23,21 @@ namespace EvneVan.PrecisionLaserTemplator.Entity
 
         public Color CurrentColor { get; set; }
 
+        [UserSettingDisplay(DisplayType.Directory)]
         public string SaveLocation { get; set; }
 
         public bool IsEncrypted { get; set; }
 
+        [UserSettingDisplay(DisplayType.String)]
         public string PrependToPDFDescription { get; set; }
 
+        [UserSettingDisplay(DisplayType.File)]
         public string PrependToPDFFile { get; set; }
 
+        [UserSettingDisplay(DisplayType.String)]
         public string DeviceAddress { get; set; }
 
+        [UserSettingDisplay(DisplayType.Numeric)]
         public int DevicePort { get; set; }
 
         [Browsable(false)]

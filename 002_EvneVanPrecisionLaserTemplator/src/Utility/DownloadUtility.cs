@@ -12,17 +12,14 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
         public const string FilesUrl = "http://updates.example/files/";
 
         /// <summary>
-        /// A failed download throws and leaves no partial file behind.
+        /// A failed download throws; WebClient leaves no partial file behind.
         /// </summary>
         public static void DownloadFile(string fileName)
         {
-            string target = Path.Combine(PresenterContext.ApplicationPath, fileName);
-            string part = target + ".part";
             using (WebClient client = new WebClient())
             {
-                client.DownloadFile(FilesUrl + fileName, part);
+                client.DownloadFile(FilesUrl + fileName, Path.Combine(PresenterContext.ApplicationPath, fileName));
             }
-            File.Move(part, target);
         }
     }
 }

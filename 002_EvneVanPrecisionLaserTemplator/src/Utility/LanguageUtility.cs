@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -33,7 +34,7 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                 if (_texts == null)
                 {
                     _texts = new Dictionary<string, string>();
-                    string file = Path.Combine(Path.GetDirectoryName(typeof(LanguageUtility).Assembly.Location), "Language", "English.txt");
+                    string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Language", "English.txt");
                     foreach (string line in File.ReadAllLines(file))
                     {
                         int split = line.IndexOf('=');

@@ -113,7 +113,12 @@ namespace EvneVan.PrecisionLaserTemplator.View
             button.Text = text;
             button.Image = image;
             button.TextImageRelation = TextImageRelation.ImageAboveText;
-            button.Size = new Size(90, 48);
+            // Wide enough for the text: under Mono the button's font shrinking repaints endlessly.
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                button.Size = new Size((int)(graphics.MeasureString(text, button.Font).Width / 0.9) + 8, 48);
+            }
             button.Click += onClick;
             return button;
         }

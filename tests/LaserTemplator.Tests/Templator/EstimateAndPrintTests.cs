@@ -41,7 +41,7 @@ namespace LaserTemplator.Tests.Templator
             Directory.Delete(_root, true);
         }
 
-        private string Path2(string name) => Path.Combine(_root, name);
+        private string Path2(params string[] names) => Path.Combine(new[] { _root }.Concat(names).ToArray());
 
         private static void Rect(TemplateData data, double x, double y, double w, double h, Color color)
         {
@@ -117,22 +117,22 @@ namespace LaserTemplator.Tests.Templator
             Page second = new Page("Island");
             data.Pages.Add(second);
             Directory.CreateDirectory(Path2("job"));
-            File.WriteAllText(Path2("job/kitchen.jpg"), "");
-            File.WriteAllText(Path2("job/Island.jpg"), "");
-            File.WriteAllText(Path2("job/notes.txt"), "");
+            File.WriteAllText(Path2("job", "kitchen.jpg"), "");
+            File.WriteAllText(Path2("job", "Island.jpg"), "");
+            File.WriteAllText(Path2("job", "notes.txt"), "");
             List<PrintPage> pages = new List<PrintPage> { new PrintPage("old", PageType.TemplatePage, new Page("Deleted")) };
 
             PrintPageUtility.InitializePages(data, pages);
-            Assert.Equal(new[] { PageType.PrependPDF, PageType.Summary, PageType.Estimate, PageType.Notes, PageType.TemplatePage, PageType.TemplatePage, PageType.Photo }, pages.Select(p => p.PageType));
-            Assert.Equal(new object[] { data.Pages[0], second, Path2("job/kitchen.jpg") }, pages.Skip(4).Select(p => p.Tag));
+            Assert.Equal("PrependPDF Summary Estimate Notes TemplatePage TemplatePage Photo", string.Join(" ", pages.Select(p => p.PageType)));
+            Assert.Equal(new object[] { data.Pages[0], second, Path2("job", "kitchen.jpg") }, pages.Skip(4).Select(p => p.Tag));
 
             pages.Single(p => p.Tag == second).Print = false;
             data.Pages.Remove(data.Pages[0]);
             data.Notes = null;
             PrintPageUtility.InitializePages(data, pages);
-            Assert.Equal(new object[] { second, Path2("job/kitchen.jpg") }, pages.Skip(3).Select(p => p.Tag));
+            Assert.Equal(new object[] { second, Path2("job", "kitchen.jpg") }, pages.Skip(3).Select(p => p.Tag));
             Assert.False(PrintPageUtility.PrintPage(pages, PageType.TemplatePage, second));
-            Assert.True(PrintPageUtility.PrintPage(pages, PageType.Photo, Path2("job/kitchen.jpg")));
+            Assert.True(PrintPageUtility.PrintPage(pages, PageType.Photo, Path2("job", "kitchen.jpg")));
         }
 
         [Fact]
@@ -140,6 +140,7 @@ namespace LaserTemplator.Tests.Templator
         {
             Template template = NewTemplate();
             Rect(template.TemplateData, 0, 0, 24, 12, Color.Black);
+            Rect(template.TemplateData, 6, 3, 12, 6, Color.Black);
             template.TemplateData.Pages.Add(new Page("Vanity"));
             AreaUtility areaUtility = template.TemplateData.GetAreaUtility();
 
@@ -152,8 +153,10 @@ namespace LaserTemplator.Tests.Templator
                 Assert.Equal(2, reader.NumberOfPages);
                 string first = Encoding.ASCII.GetString(reader.GetPageContent(1));
                 Assert.Contains("(Page 1)", first);
-                Assert.Contains("area 2.00 sq ft, perimeter 6.00 ft", first);
-                Assert.Equal(4, first.Split('\n').Count(l => l.EndsWith(" l")));
+                Assert.Contains("(Shape 1: area 2.00 sq ft, perimeter 6.00 ft)", first);
+                // The inner rectangle is a cut-out: 288 - 72 square inches.
+                Assert.Contains("(Total area 1.50 sq ft, total perimeter 9.00 ft)", first);
+                Assert.Equal(8, first.Split('\n').Count(l => l.EndsWith(" l")));
                 Assert.Contains("(Vanity)", Encoding.ASCII.GetString(reader.GetPageContent(2)));
                 reader.Close();
             }

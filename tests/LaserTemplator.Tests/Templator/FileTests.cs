@@ -204,11 +204,12 @@ namespace LaserTemplator.Tests.Templator
         [Fact]
         public void DrawingOpensAsOnePageNamedAfterFileAndBrokenOneShowsError()
         {
-            Write(Doc("plan.dxf"), DateTime.Now, Line(2), new TemplateCircle(0, 0, 1));
+            Write(Doc("plan.dxf"), DateTime.Now, Line(2), new TemplateCircle(0, 0, 1), new TemplatePoint(3, 4));
             File.Move(Doc("plan.dxf"), Doc("plan.dwg"));
             DWGFile drawing = DomainFactory.Open<DWGFile>(Doc("plan.dwg"));
             Assert.Equal("plan", drawing.File.TemplateData.Pages.Single().Name);
-            Assert.Equal(new[] { 2.0, 1 }, new[] { drawing.File.TemplateData.Lines.Single().Length, drawing.File.TemplateData.Circles.Single().Radius });
+            TemplateData data = drawing.File.TemplateData;
+            Assert.Equal(new[] { 2.0, 1, 3, 4 }, new[] { data.Lines.Single().Length, data.Circles.Single().Radius, data.CurrentPage.Points.Single().X, data.CurrentPage.Points.Single().Y });
 
             File.WriteAllText(Doc("broken.dwg"), "AC1027 binary\n");
             ModalWatcher watcher = ModalWatcher.Run(() => drawing = DomainFactory.Open<DWGFile>(Doc("broken.dwg")), "OK");

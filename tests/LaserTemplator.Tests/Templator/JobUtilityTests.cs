@@ -43,14 +43,14 @@ namespace LaserTemplator.Tests.Templator
         public void CopyDirectoryUtility_CopiesTheTreeOverExistingFiles()
         {
             string root = Path.Combine(Path.GetTempPath(), "copy-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "from", "sub"));
-            Directory.CreateDirectory(Path.Combine(root, "to"));
-            File.WriteAllText(Path.Combine(root, "from", "a.txt"), "new");
-            File.WriteAllText(Path.Combine(root, "from", "sub", "b.txt"), "b");
-            File.WriteAllText(Path.Combine(root, "to", "a.txt"), "old");
-            new CopyDirectoryUtility(Path.Combine(root, "from"), Path.Combine(root, "to")).Start();
-            Assert.Equal("new", File.ReadAllText(Path.Combine(root, "to", "a.txt")));
-            Assert.Equal("b", File.ReadAllText(Path.Combine(root, "to", "sub", "b.txt")));
+            Func<string, string> at = name => Path.Combine(root, name);
+            Directory.CreateDirectory(at("from/sub"));
+            Directory.CreateDirectory(at("to"));
+            File.WriteAllText(at("from/a.txt"), "new");
+            File.WriteAllText(at("from/sub/b.txt"), "b");
+            File.WriteAllText(at("to/a.txt"), "old");
+            new CopyDirectoryUtility(at("from"), at("to")).Start();
+            Assert.Equal("new b", File.ReadAllText(at("to/a.txt")) + " " + File.ReadAllText(at("to/sub/b.txt")));
             Directory.Delete(root, true);
         }
 

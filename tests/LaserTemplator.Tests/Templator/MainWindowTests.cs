@@ -50,10 +50,10 @@ namespace LaserTemplator.Tests.Templator
                 ToolStripItem[] items = form.Controls.OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().ToArray();
                 Assert.Contains(items, i => i.Text == "Open");
                 Assert.Contains(items, i => i.Text == "Save");
-                ActionMode[] expected = Enum.GetValues(typeof(ActionMode)).Cast<ActionMode>()
-                    .Where(m => ActionModeUtility.GetProperties(m)?.UserAction != null).ToArray();
+                string[] expected = Enum.GetNames(typeof(ActionMode))
+                    .Where(n => ActionModeUtility.GetProperties((ActionMode)Enum.Parse(typeof(ActionMode), n))?.UserAction != null).ToArray();
                 Assert.NotEmpty(expected);
-                Assert.Equal(expected, items.Where(i => i.Tag is ActionMode).Select(i => (ActionMode)i.Tag));
+                Assert.Equal(expected, items.Where(i => i.Tag is ActionMode).Select(i => i.Tag.ToString()));
 
                 // The page fills the canvas around its middle: the lower-left click is nearest
                 // (0,0) and the upper-left one nearest (0,10) only when y points up.

@@ -87,7 +87,7 @@ namespace LaserTemplator.Tests.Templator
         {
             string data = Directory.CreateDirectory(Path.Combine(_root, "config", "LT55-XL", "v2.0")).FullName;
             File.WriteAllText(Path.Combine(data, "UserSettings.txt"), "IsEncrypted=True");
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + typeof(Program).Assembly.Location + "\"") { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EvneVanPrecisionLaserTemplator.exe") + "\"") { UseShellExecute = false };
             info.EnvironmentVariables["XDG_CONFIG_HOME"] = Path.Combine(_root, "config");
             using (Process program = Process.Start(info))
             {
@@ -97,7 +97,7 @@ namespace LaserTemplator.Tests.Templator
                     System.Threading.Thread.Sleep(100);
                     window = X11.Find("Invalid encrypted verion of software.");
                 }
-                if (window == IntPtr.Zero) throw new Exception(program.HasExited + " " + program.StandardOutput.ReadToEnd() + program.StandardError.ReadToEnd());
+                Assert.NotEqual(IntPtr.Zero, window);
                 Assert.False(program.HasExited);
                 X11.Close(window);
                 Assert.True(program.WaitForExit(10000));
@@ -153,10 +153,7 @@ namespace LaserTemplator.Tests.Templator
             Assert.Equal(42.5, PresenterContext.CurrentEstimateSettings.AreaCost);
         }
 
-        /// <summary>
-        /// Finds a top-level window of another program by its title and asks it to close, as a
-        /// window manager does.
-        /// </summary>
+        // Finds another program's top-level window by title and asks it to close, as a window manager does.
         private static class X11
         {
             [DllImport("libX11")] private static extern IntPtr XOpenDisplay(IntPtr name);
@@ -197,8 +194,7 @@ namespace LaserTemplator.Tests.Templator
             public static void Close(IntPtr window)
             {
                 IntPtr display = XOpenDisplay(IntPtr.Zero);
-                // XClientMessageEvent in a 24-long XEvent: type, serial, send_event, display,
-                // window, message_type, format, data.
+                // XClientMessageEvent (in a 24-long XEvent): type, serial, send_event, display, window, message_type, format, data
                 long[] message = new long[24];
                 message[0] = 33;
                 message[4] = (long)window;

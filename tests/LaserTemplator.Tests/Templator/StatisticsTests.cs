@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -43,7 +42,7 @@ namespace LaserTemplator.Tests.Templator
             UserStatistics statistics = new UserStatistics();
             foreach (string tag in tags) statistics.Increment(tag);
             DomainFactory.Save(PresenterContext.UserStatisticsPath, statistics);
-            PresenterContext.UserStatistics = DomainFactory.Open<UserStatistics>(PresenterContext.UserStatisticsPath);
+            PresenterContext.UserStatistics = null;
         }
 
         [Fact]
@@ -65,13 +64,14 @@ namespace LaserTemplator.Tests.Templator
             closed.Stop();
             StatisticsUtility.SendStatistics();
             Assert.True(File.Exists(PresenterContext.UserStatisticsPath));
-            Assert.Contains(Directory.GetFiles(_root, "*", SearchOption.AllDirectories), f => f != PresenterContext.UserStatisticsPath && File.ReadAllText(f).Contains("Exception"));
+            Assert.Contains("Exception", File.ReadAllText(PresenterContext.ErrorLogPath));
         }
 
         [Fact]
         public void SendStatistics_SendsNothingWithoutFileOrCounts()
         {
             PresenterContext.UserStatistics = new UserStatistics();
+            PresenterContext.UserStatistics.Increment("DRAW_LINE");
             StatisticsUtility.SendStatistics();
             SaveCounts();
             StatisticsUtility.SendStatistics();
@@ -82,13 +82,8 @@ namespace LaserTemplator.Tests.Templator
         [Fact]
         public void UserStatistics_CountsTagsAndLoadingAddsCounts()
         {
-            UserStatistics statistics = new UserStatistics();
-            statistics.Increment("DRAW_LINE");
-            statistics.Increment("DRAW_LINE");
-            statistics.Increment("A=B");
-            string path = Path.Combine(_root, "usage.txt");
-            DomainFactory.Save(path, statistics);
-            UserStatistics loaded = DomainFactory.Open<UserStatistics>(path);
+            SaveCounts("DRAW_LINE", "DRAW_LINE", "A=B");
+            UserStatistics loaded = PresenterContext.UserStatistics;
             loaded.CreateItem("DRAW_LINE", 3);
             Assert.Equal((5, 1), (loaded.GetCount("DRAW_LINE"), loaded.GetCount("A=B")));
             loaded.Clear();

@@ -1,5 +1,7 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using devDept.Eyeshot;
@@ -10,41 +12,77 @@ using EvneVan.PrecisionLaserTemplator.Interface;
 using EvneVan.PrecisionLaserTemplator.Presenter;
 using EvneVan.PrecisionLaserTemplator.Presenter.TemplateUserActions;
 using EvneVan.PrecisionLaserTemplator.View;
+using EvneVan.PrecisionLaserTemplator.View.OptionsControls;
 using Xunit;
 
 namespace LaserTemplator.Tests.Templator
 {
     public class SurfaceTests
     {
-        private class Ctrl : IUserActionCtrl
+        private class Ctrl : IUserActionCtrl { }
+
+        private class Settings : UserSettings
         {
+            public string Secret { get; set; } = "s3cret";
+            public bool Flag { get; set; } = true;
         }
+
+        private static readonly Settings _settings = new Settings { SaveLocation = "/jobs", PrependToPDFFile = "/cover.pdf", DeviceAddress = "10.0.0.2", DevicePort = 5051 };
+
+        private static LabelOptionControl Create(DisplayType type, string property) =>
+            OptionCtonrolFactory.CreateControl("TAG", new UserSettingDisplayAttribute(type) { FileName = "f.png" }, _settings, property);
+
+        private static string Shown(LabelOptionControl control) =>
+            control is BooleanOptionControl b ? b.CheckBox1.Checked.ToString()
+            : control is NumbericOptionControl n ? n.NumericUpDown1.Text
+            : ((dynamic)control).TextBox1.Text;
 
         private class FontRenderer : ToolStripProfessionalRenderer
         {
             public float TextSize;
-
-            protected override void OnRenderItemText(ToolStripItemTextRenderEventArgs e)
-            {
-                TextSize = e.TextFont.Size;
-            }
+            protected override void OnRenderItemText(ToolStripItemTextRenderEventArgs e) => TextSize = e.TextFont.Size;
         }
 
         private static void Raise(object target, string method, EventArgs e) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(target, new object[] { e });
 
         [Fact]
+        public void OptionControls_ShowTheSettingTheyAreMadeFor()
+        {
+            foreach (PropertyInfo property in typeof(UserSettings).GetProperties())
+            {
+                UserSettingDisplayAttribute attribute = property.GetCustomAttribute<UserSettingDisplayAttribute>();
+                if (attribute != null)
+                    Assert.Equal(property.GetValue(_settings).ToString(), Shown(OptionCtonrolFactory.CreateControl(property.Name, attribute, _settings, property.Name)));
+            }
+            PasswordOptionControl password = (PasswordOptionControl)Create(DisplayType.Password, "Secret");
+            Assert.Equal((true, "s3cret"), (password.TextBox1.UseSystemPasswordChar, password.TextBox1.Text));
+            Assert.Equal("True", Shown(Create(DisplayType.Boolean, "Flag")));
+            Assert.IsType<EditFileOptionControl>(Create(DisplayType.EditFile, null));
+            Assert.IsType<ImageFileOptionControl>(Create(DisplayType.Image, null));
+        }
+
+        [Fact]
+        public void OptionControls_UnknownNameLeavesDefaultAndUnknownTypeThrows()
+        {
+            Assert.Equal("False", Shown(Create(DisplayType.Boolean, "Nothing")));
+            Assert.Equal("", Shown(Create(DisplayType.Directory, "Nothing")));
+            Assert.ThrowsAny<Exception>(() => Create((DisplayType)99, "SaveLocation"));
+        }
+
+        [Fact]
         public void CreateUserActionPresenter_InitialisesTheFourPresentersOnly()
         {
             Ctrl control = new Ctrl();
             Template template = new Template(null);
-            foreach (var expected in new[] { (ActionMode.Move, typeof(MovePresenter)), (ActionMode.AddText, typeof(TextPresenter)),
-                (ActionMode.Diagnostics, typeof(DiagnosticsPresenter)), (ActionMode.SetPlane, typeof(SetPlanePresenter)) })
+            var modes = new[] { (ActionMode.Move, typeof(MovePresenter)), (ActionMode.AddText, typeof(TextPresenter)),
+                (ActionMode.Diagnostics, typeof(DiagnosticsPresenter)), (ActionMode.SetPlane, typeof(SetPlanePresenter)) };
+            foreach (var (mode, type) in modes)
             {
-                IUserActionPresenter presenter = UserActionFactory.CreateUserActionPresenter(expected.Item1, control, template);
-                Assert.IsType(expected.Item2, presenter);
-                Assert.Same(control, expected.Item2.GetProperty("Control").GetValue(presenter));
-                Assert.Same(template, expected.Item2.GetProperty("Template").GetValue(presenter));
+                dynamic presenter = UserActionFactory.CreateUserActionPresenter(mode, control, template);
+                Assert.IsType(type, presenter);
+                Assert.Same(control, presenter.Control);
+                Assert.Same(template, presenter.Template);
             }
             Assert.Null(UserActionFactory.CreateUserActionPresenter(ActionMode.Extend, control, template));
         }
@@ -72,53 +110,37 @@ namespace LaserTemplator.Tests.Templator
         private static int InkHeight(Control control)
         {
             using (Bitmap bitmap = new Bitmap(control.Width, control.Height))
-            using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                graphics.Clear(Color.White);
-                typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { new PaintEventArgs(graphics, control.ClientRectangle) });
-                int top = -1, bottom = -1;
-                for (int y = 0; y < bitmap.Height; y++)
-                    for (int x = 0; x < bitmap.Width; x++)
-                    {
-                        Color c = bitmap.GetPixel(x, y);
-                        if (c.R > 150 && c.G < 110 && c.B < 110) { if (top < 0) top = y; bottom = y; }
-                    }
-                return bottom - top;
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                    Raise(control, "OnPaint", new PaintEventArgs(graphics, control.ClientRectangle));
+                var rows = Enumerable.Range(0, bitmap.Height).Where(y => Enumerable.Range(0, bitmap.Width).Any(x => bitmap.GetPixel(x, y).R > 150 && bitmap.GetPixel(x, y).G < 110)).ToList();
+                return rows.Last() - rows.First();
             }
+        }
+
+        private static T Caption<T>(T item, int width) where T : Component
+        {
+            dynamic control = item;
+            control.Font = new Font(FontFamily.GenericSansSerif, 16);
+            control.ForeColor = Color.Red;
+            control.Text = "WWWWWWWW";
+            control.Size = new Size(width, 30);
+            return item;
         }
 
         [Fact]
         public void AutoSizeControls_ShrinkATooWideCaption()
         {
-            foreach (Func<Control> create in new Func<Control>[] { () => new AutoSizeButton(), () => new AutoSizeLabel { AutoSize = false } })
-            {
-                int[] heights = new int[2];
-                for (int i = 0; i < 2; i++)
-                    using (Control control = create())
-                    {
-                        control.Font = new Font(FontFamily.GenericSansSerif, 16);
-                        control.ForeColor = Color.Red;
-                        control.Text = "WWWWWWWW";
-                        control.Size = new Size(i == 0 ? 600 : 60, 40);
-                        heights[i] = InkHeight(control);
-                    }
-                Assert.True(heights[1] < heights[0] * 0.6, string.Join(",", heights));
-            }
+            Assert.InRange(InkHeight(Caption(new AutoSizeButton(), 60)), 1, InkHeight(Caption(new AutoSizeButton(), 600)) * 0.6);
+            Assert.InRange(InkHeight(Caption(new AutoSizeLabel { AutoSize = false }, 60)), 1, InkHeight(Caption(new AutoSizeLabel { AutoSize = false }, 600)) * 0.6);
 
             FontRenderer renderer = new FontRenderer();
-            using (ToolStrip strip = new ToolStrip { Renderer = renderer })
-            {
-                ToolStripItem button = (ToolStripItem)Activator.CreateInstance(typeof(AutoSizeButton).Assembly.GetType("EvneVan.PrecisionLaserTemplator.View.AutoSizeToolStripButton"));
-                button.Font = new Font(FontFamily.GenericSansSerif, 16);
-                button.Text = "WWWWWWWW";
-                button.Size = new Size(60, 25);
-                strip.Items.Add(button);
-                using (Bitmap bitmap = new Bitmap(100, 30))
-                using (Graphics graphics = Graphics.FromImage(bitmap))
-                    Raise(button, "OnPaint", new PaintEventArgs(graphics, new Rectangle(0, 0, 60, 25)));
-                Assert.InRange(renderer.TextSize, 1, 10);
-                Assert.Equal(16, button.Font.Size);
-            }
+            ToolStripItem button = Caption((ToolStripItem)Activator.CreateInstance(typeof(Canvas).Assembly.GetType("EvneVan.PrecisionLaserTemplator.View.AutoSizeToolStripButton")), 60);
+            new ToolStrip { Renderer = renderer }.Items.Add(button);
+            using (Graphics graphics = Graphics.FromImage(new Bitmap(60, 30)))
+                Raise(button, "OnPaint", new PaintEventArgs(graphics, new Rectangle(0, 0, 60, 30)));
+            Assert.InRange(renderer.TextSize, 1, 10);
+            Assert.Equal(16, button.Font.Size);
         }
 
         [Fact]

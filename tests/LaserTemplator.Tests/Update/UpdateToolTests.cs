@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AdvancedUpdate;
@@ -25,6 +26,7 @@ namespace LaserTemplator.Tests.Update
 		readonly string _oldDirectory = Directory.GetCurrentDirectory();
 		readonly IWebProxy _oldProxy = WebRequest.DefaultWebProxy;
 		readonly TextWriter _oldOut = Console.Out;
+		readonly object _oldAppData = typeof(FileUpdateCtrl).GetField("_applicationDataPath", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 		readonly UpdateSiteServer _server;
 		AdvancedUpdateFrm _form;
 
@@ -51,6 +53,7 @@ namespace LaserTemplator.Tests.Update
 			_server.Dispose();
 			WebRequest.DefaultWebProxy = _oldProxy;
 			Console.SetOut(_oldOut);
+			FileUpdateCtrl.ApplicationDataPath = (string)_oldAppData;
 			Directory.SetCurrentDirectory(_oldDirectory);
 			if (_linked)
 			{
