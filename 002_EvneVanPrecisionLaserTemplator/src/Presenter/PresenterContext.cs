@@ -81,12 +81,12 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
 
         public static string UserDocuments
         {
-            get { return Path.Combine(FileUpdateCtrl.ApplicationDataPath, "Documents"); }
+            get { return Directory.CreateDirectory(Path.Combine(FileUpdateCtrl.ApplicationDataPath, "Documents")).FullName; }
         }
 
         public static string AutoSavePath
         {
-            get { return Path.Combine(FileUpdateCtrl.ApplicationDataPath, "AutoSave"); }
+            get { return Directory.CreateDirectory(Path.Combine(FileUpdateCtrl.ApplicationDataPath, "AutoSave")).FullName; }
         }
 
         public static string TempApplicationDataPath
