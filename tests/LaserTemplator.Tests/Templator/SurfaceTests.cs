@@ -27,7 +27,7 @@ namespace LaserTemplator.Tests.Templator
             public bool Flag { get; set; } = true;
         }
 
-        private static readonly Settings _settings = new Settings { SaveLocation = "/jobs", PrependToPDFFile = "/cover.pdf", DeviceAddress = "10.0.0.2", DevicePort = 5051 };
+        private static readonly Settings _settings = new Settings { SaveLocation = "/jobs", PrependToPDFFile = "/cover.pdf", DeviceAddress = "127.0.0.2", DevicePort = 5051 };
 
         private static LabelOptionControl Create(DisplayType type, string property) =>
             OptionCtonrolFactory.CreateControl("TAG", new UserSettingDisplayAttribute(type) { FileName = "f.png" }, _settings, property);
