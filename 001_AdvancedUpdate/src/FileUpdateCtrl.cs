@@ -79,19 +79,20 @@ namespace AdvancedUpdate
 					}
 					else
 					{
+						string unzipFolder = _unzipFolder;
 						if (_unzipFolder.ToLower().StartsWith("[drop-ins]"))
 						{
-							_unzipFolder = _unzipFolder.ToLower().Replace("[drop-ins]",FileUpdateCtrl.AccessibleDropInLocation);
-							if (!IsInsideFolder(_unzipFolder, FileUpdateCtrl.AccessibleDropInLocation))
+							unzipFolder = _unzipFolder.ToLower().Replace("[drop-ins]",FileUpdateCtrl.AccessibleDropInLocation);
+							if (!IsInsideFolder(unzipFolder, FileUpdateCtrl.AccessibleDropInLocation))
 							{
-								throw new InvalidOperationException("Unzip folder is outside the drop-in folder: " + _unzipFolder);
+								throw new InvalidOperationException("Unzip folder is outside the drop-in folder: " + unzipFolder);
 							}
 						}
 						else if (!IsInsideFolder(Path.Combine(dInfo.FullName, _unzipFolder), fInfo.DirectoryName))
 						{
 							throw new InvalidOperationException("Unzip folder is outside the program folder: " + _unzipFolder);
 						}
-						p.StartInfo.Arguments = string.Format("x {0} -o{1} -aoa", QuoteArgument(Path.Combine(fInfo.DirectoryName, this.FileName)), QuoteArgument(_unzipFolder));
+						p.StartInfo.Arguments = string.Format("x {0} -o{1} -aoa", QuoteArgument(Path.Combine(fInfo.DirectoryName, this.FileName)), QuoteArgument(unzipFolder));
 					}
 					
 					

@@ -153,9 +153,15 @@ namespace LaserTemplator.Tests.Update
 			Zip();
 			Lists(N + "/p.zip," + Url + "p.zip," + string.Format(unzipFolder, _programFolder, N), "");
 			FileUpdateCtrl row = Open()[0];
+			string unzipped = Path.Combine(string.Format(target, _programFolder, N, _temp + "/appdata"), N, "z.txt");
 			DownloadButton(row).PerformClick();
 			WaitFor(() => DownloadButton(row).Enabled);
-			Assert.Equal("zipped", File.ReadAllText(Path.Combine(string.Format(target, _programFolder, N, _temp + "/appdata"), N, "z.txt")));
+			Assert.Equal("zipped", File.ReadAllText(unzipped));
+			// A second download, by Download All, unpacks into the same folder again.
+			File.Delete(unzipped);
+			_form.Controls.OfType<Button>().Single().PerformClick();
+			WaitFor(() => DownloadButton(row).Enabled);
+			Assert.Equal("zipped", File.ReadAllText(unzipped));
 		}
 
 		[Theory]
