@@ -99,12 +99,22 @@ namespace EvneVan.PrecisionLaserTemplator.View
 
         public void SaveFile(string fileName)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(fileName));
-            if (fileName.ToLower().EndsWith(".dxf"))
-                DomainFactory.Save(fileName, new DXFFile() { TemplateData = _template.TemplateData });
-            else
-                DomainFactory.Save(fileName, _template.TemplateData);
+            // The saved data counts as unchanged; a failed save keeps the template's flag.
+            bool isDirty = _template.TemplateData.IsDirty;
             _template.TemplateData.IsDirty = false;
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(fileName));
+                if (fileName.ToLower().EndsWith(".dxf"))
+                    DomainFactory.Save(fileName, new DXFFile() { TemplateData = _template.TemplateData });
+                else
+                    DomainFactory.Save(fileName, _template.TemplateData);
+            }
+            catch
+            {
+                _template.TemplateData.IsDirty = isDirty;
+                throw;
+            }
         }
 
         private static AutoSizeToolStripButton CreateButton(string text, Image image, EventHandler onClick)

@@ -159,11 +159,13 @@ namespace LaserTemplator.Tests.Templator
         public void SavedTemplateOpensAgain()
         {
             PresenterContext.MainTemplate.TemplateData.AddItem(new TemplateCircle(1, 1, 4));
+            PresenterContext.MainTemplate.TemplateData.IsDirty = true;
             Toolbar("Save", v => { All(v).OfType<TextBox>().Single().Text = "saved"; Press(v, "Save"); });
             Assert.True(File.Exists(Doc("saved/saved.l55")));
             PresenterContext.MainTemplate.TemplateData = new TemplateData();
             Toolbar("Open", v => { Pick(v, FileSaveType.HardDrive, "saved"); Press(v, "Open"); });
             Assert.Equal(4, PresenterContext.MainTemplate.TemplateData.Circles.Single().Radius);
+            Assert.False(PresenterContext.MainTemplate.TemplateData.IsDirty);
         }
 
         [Fact]
