@@ -32,9 +32,12 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
 
         public event EventHandler<EvneVan.PrecisionLaserTemplator.EventArgument.MeasurementReceivedArgs> MeasurementReceived;
 
-        public void TurnLaserOn()
+        /// <summary>
+        /// False when the device did not answer; the user has been told.
+        /// </summary>
+        public bool TurnLaserOn()
         {
-            SendCommand("o");
+            return SendCommand("o") != null;
         }
 
         public void TurnLaserOff()

@@ -13,7 +13,7 @@ using EvneVan.PrecisionLaserTemplator.Utility;
 namespace EvneVan.PrecisionLaserTemplator.View
 {
     /// <summary>
-    /// The main window: a toolbar with Open, Save and one button per user action, over the canvas
+    /// The main window: a toolbar with Open, Save, Measure and one button per user action, over the canvas
     /// that shows the current page. Drawing units map to the screen as sx = panX + x*scale and
     /// sy = panY - y*scale.
     /// </summary>
@@ -46,6 +46,7 @@ namespace EvneVan.PrecisionLaserTemplator.View
             _toolStrip.Dock = DockStyle.Top;
             _toolStrip.Items.Add(CreateButton(LanguageUtility.GetLocalizedTextOrDefault("TOOLBAR_OPEN", "Open"), ImageUtility.Open, OnOpenClick));
             _toolStrip.Items.Add(CreateButton(LanguageUtility.GetLocalizedTextOrDefault("TOOLBAR_SAVE", "Save"), ImageUtility.Save, OnSaveClick));
+            _toolStrip.Items.Add(CreateButton(LanguageUtility.GetLocalizedTextOrDefault("TOOLBAR_MEASURE", "Measure"), ImageUtility.Measure, OnMeasureClick));
             _toolStrip.Items.Add(new NoClickSeperator());
             foreach (ActionMode mode in Enum.GetValues(typeof(ActionMode)))
             {
@@ -199,6 +200,14 @@ namespace EvneVan.PrecisionLaserTemplator.View
             {
                 UserMessage.Display(Text, ex.Message, MessageBoxButtons.OK, MessageBoxIcons.Error, false, true, ex);
             }
+        }
+
+        /// <summary>
+        /// Takes one reading as calibration does: the laser is turned on, then the device measures.
+        /// </summary>
+        private void OnMeasureClick(object sender, EventArgs e)
+        {
+            if (_template.DeviceManager.TurnLaserOn()) _template.DeviceManager.TakeMeasurment();
         }
 
         private void OnCanvasMouseClick(object sender, MouseEventArgs e)

@@ -56,6 +56,11 @@ namespace LaserTemplator.Tests.Templator
             _form.Show();
         }
 
+        private void Measure()
+        {
+            _form.Controls.OfType<ToolStrip>().Single().Items.OfType<ToolStripButton>().Single(b => b.Text == "Measure").PerformClick();
+        }
+
         private ModalWatcher Calibrate(Template template)
         {
             return ModalWatcher.Run(() =>
@@ -89,8 +94,24 @@ namespace LaserTemplator.Tests.Templator
             Assert.Empty(template.TemplateData.MeasuredPoints);
 
             // The device starts over at its first point, which now lands on the first snap point.
-            template.DeviceManager.TakeMeasurment();
+            Measure();
             AssertAt(0, 0, template.TemplateData.MeasuredPoints.Single());
+        }
+
+        [Fact]
+        public void MeasureButtonTurnsTheLaserOnAndAddsEachReadingAsAMeasuredPoint()
+        {
+            StartDevice(new[] { -5.0, 10 }, new[] { 3.0, 4 });
+            ShowMainWindow(_device.Port);
+
+            Measure();
+            Measure();
+
+            Assert.Equal(new[] { "o", "g", "o", "g" }, _device.Commands);
+            List<TemplatePoint> points = PresenterContext.MainTemplate.TemplateData.MeasuredPoints;
+            Assert.Equal(2, points.Count);
+            AssertAt(-5, 10, points[0]);
+            AssertAt(3, 4, points[1]);
         }
 
         [Fact]
@@ -126,7 +147,7 @@ namespace LaserTemplator.Tests.Templator
         }
 
         [Fact]
-        public void TakeMeasurmentTellsTheUserAndRaisesNoReadingWhenTheDeviceDoesNotAnswer()
+        public void MeasureTellsTheUserOnceAndRaisesNoReadingWhenTheDeviceDoesNotAnswer()
         {
             string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "device-" + Guid.NewGuid().ToString("N"))).FullName;
             FileUpdateCtrl.ApplicationDataPath = dir;
@@ -140,7 +161,7 @@ namespace LaserTemplator.Tests.Templator
                 bool raised = false;
                 manager.MeasurementReceived += (sender, e) => raised = true;
 
-                ModalWatcher watcher = ModalWatcher.Run(manager.TakeMeasurment, "OK");
+                ModalWatcher watcher = ModalWatcher.Run(Measure, "OK");
 
                 Assert.Equal(new[] { "Measuring Device" }, watcher.Captions);
                 Assert.False(raised);
