@@ -68,6 +68,7 @@ namespace AdvancedUpdate
 					catch(Exception ex)
 					{
 						Console.WriteLine(ex);
+						MessageBox.Show(ex.Message, ulrAdress);
 					}
 				}
 			}

@@ -64,6 +64,11 @@ namespace AdvancedUpdate
         {
             try
             {
+                // A failed or cancelled download is neither unpacked nor shown as done.
+                if (e.Error != null || e.Cancelled)
+                {
+                    throw e.Error ?? new OperationCanceledException();
+                }
                 if (DownloadLocation.ToLower().EndsWith(".zip"))
                 {
                     //Unpackage.
@@ -100,10 +105,13 @@ namespace AdvancedUpdate
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.RedirectStandardOutput = true;
                     p.Start();
+                    // The redirected output is read as it comes, so 7z never waits on a full pipe.
+                    p.BeginOutputReadLine();
                     if (!p.HasExited)
                     {
                         p.WaitForExit(5000);
                     }
+                    p.Dispose();
                 }
 
                 this.DownloadProgressBar.Value = 100;
@@ -112,6 +120,8 @@ namespace AdvancedUpdate
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
+                this.DownloadPB.Enabled = true;
+                MessageBox.Show(ex.Message, this.FileName);
             }
            
         }

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AdvancedUpdate;
+using LaserTemplator.Tests.Templator;
 using StubUpdateSite;
 using Xunit;
 
@@ -123,13 +124,18 @@ namespace LaserTemplator.Tests.Update
 		public void DownloadFetchesTheFileIntoItsSubFolders()
 		{
 			Put("a.txt", "data");
-			Lists(N + "/sub/a.txt," + Url + "a.txt", "");
-			FileUpdateCtrl row = Open()[0];
+			Lists(N + "/sub/a.txt," + Url + "a.txt\n" + N + "/gone.zip," + Url + "gone.zip", "");
+			FileUpdateCtrl[] rows = Open();
+			FileUpdateCtrl row = rows[0];
 			DownloadButton(row).PerformClick();
 			Assert.False(DownloadButton(row).Enabled);
 			WaitFor(() => DownloadButton(row).Enabled);
 			Assert.Equal("data", File.ReadAllText(Path.Combine(_programFolder, N, "sub", "a.txt")));
 			Assert.Equal(100, row.Controls.OfType<AdvancedProgressBar>().Single().Value);
+			// A file the site lacks is reported, and its row is not shown as done.
+			ModalWatcher watcher = ModalWatcher.Run(() => { DownloadButton(rows[1]).PerformClick(); WaitFor(() => DownloadButton(rows[1]).Enabled); }, "OK");
+			Assert.Contains("404", watcher.Texts.Single());
+			Assert.NotEqual(100, rows[1].Controls.OfType<AdvancedProgressBar>().Single().Value);
 		}
 
 		[Fact]
@@ -173,8 +179,8 @@ namespace LaserTemplator.Tests.Update
 			Lists(N + "/p.zip," + Url + "p.zip," + string.Format(unzipFolder, _temp), "");
 			StringWriter log = new StringWriter();
 			Console.SetOut(TextWriter.Synchronized(log));
-			DownloadButton(Open()[0]).PerformClick();
-			WaitFor(() => log.ToString().Contains("Unzip folder is outside"));
+			FileUpdateCtrl row = Open()[0];
+			ModalWatcher.Run(() => { DownloadButton(row).PerformClick(); WaitFor(() => log.ToString().Contains("Unzip folder is outside")); }, "OK");
 			Assert.False(Directory.Exists(Path.Combine(_temp, "out")) || Directory.Exists(Path.Combine(_temp, "appdata", "out")));
 		}
 
