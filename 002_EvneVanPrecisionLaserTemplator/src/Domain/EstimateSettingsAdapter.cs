@@ -111,8 +111,9 @@ namespace EvneVan.PrecisionLaserTemplator.Domain
                 while ((inLine = infile.ReadLine()) != null)
                 {
                     // Collapses doubled '=' so that a key and value separated by "==" still split
-                    // into adjacent fields.
-                    inLine = inLine.Replace("==", "=");
+                    // into adjacent fields. Material lines keep it: there "==" is an empty
+                    // thickness before the stone colour.
+                    if (!materials) inLine = inLine.Replace("==", "=");
                     // Section headers switch parsing mode and are never parsed as data; lines
                     // before "Unit Prices:" are spreadsheet names or colour names.
                     if (inLine.Contains("Unit Prices:"))

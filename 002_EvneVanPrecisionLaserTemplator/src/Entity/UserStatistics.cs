@@ -57,7 +57,14 @@ namespace EvneVan.PrecisionLaserTemplator.Entity
 
 		public IEnumerable GetKeys()
 		{
-			foreach (string key in _usageItems.Keys)
+			// The keys are copied under the lock, so a tag added meanwhile cannot break the
+			// enumeration.
+			List<string> keys;
+			lock (_lockObject)
+			{
+				keys = new List<string>(_usageItems.Keys);
+			}
+			foreach (string key in keys)
 			{
 				yield return key;
 			}
@@ -65,7 +72,10 @@ namespace EvneVan.PrecisionLaserTemplator.Entity
 
 		public int GetCount(string key)
 		{
-			return _usageItems[key];
+			lock (_lockObject)
+			{
+				return _usageItems[key];
+			}
 		}
 
 		public void CreateItem(string key, int count)

@@ -204,11 +204,9 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
                 //as to not affect the way drop-ins and DXFs work.
                 if (fileInfo.Extension.ToLower() == ".l55")
                 {
-                    // A template stored in its own folder, where the folder path contains the file
-                    // name without its extension, is removed together with that whole folder. The
-                    // Replace call removes every occurrence of the extension text, not just the
-                    // trailing one.
-                    if (fileInfo.DirectoryName != null && fileInfo.Directory != null && fileInfo.DirectoryName.Contains(fileInfo.Name.Replace(fileInfo.Extension, "")))
+                    // A template stored in its own folder, named as the file without its
+                    // extension, is removed together with that whole folder.
+                    if (fileInfo.DirectoryName != null && fileInfo.Directory != null && fileInfo.Directory.Name == Path.GetFileNameWithoutExtension(fileInfo.Name))
                     {
                         e.Removed = true;
                         // Removed is set before the move, so if the move throws, Removed stays
@@ -381,27 +379,30 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
                 //If a DXF is created from a template, and the .L55 is converted, there will be two .dxf files with the same name.  One will be a sub directory created by the conversion process.
                 SimpleFileInfo newSimpleFile = new SimpleFileInfo(file, autoSave);
                 bool found = false;
-                // This scan runs while other directories are adding to the bag in parallel, so a
-                // duplicate added at the same moment may not be seen yet. Two DXFs with the same
-                // display name can then both be listed.
-                foreach (SimpleFileInfo simpleFile in value)
+                // Other directories add to the bag in parallel, so the scan and the add below
+                // hold the bag's lock, and two DXFs with the same display name are not both
+                // listed.
+                lock (value)
                 {
-                    if (simpleFile.DisplayName == newSimpleFile.DisplayName)
+                    foreach (SimpleFileInfo simpleFile in value)
                     {
-                        found = true;
-                        break;
+                        if (simpleFile.DisplayName == newSimpleFile.DisplayName)
+                        {
+                            found = true;
+                            break;
+                        }
                     }
-                }
 
-                if (found)
-                {
-                    continue;
-                }
+                    if (found)
+                    {
+                        continue;
+                    }
 
-                // Get only templates, no auto save; or get only templates, autosaved, and same date as autosave request
-                if (!autoSave || (file.LastWriteTime.Date == autoSaveDate.Date))
-                {
-                    value.Add(newSimpleFile);
+                    // Get only templates, no auto save; or get only templates, autosaved, and same date as autosave request
+                    if (!autoSave || (file.LastWriteTime.Date == autoSaveDate.Date))
+                    {
+                        value.Add(newSimpleFile);
+                    }
                 }
             }
         }

@@ -743,7 +743,7 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter
                             }
                             else
                             {
-                                if (Math.Abs(arc.EndAngle - possibleAngle4) > 360)
+                                if (Math.Abs(arc.StartAngle - possibleAngle4) > 360)
                                 {
                                     possibleAngle4 += 360;
                                 }

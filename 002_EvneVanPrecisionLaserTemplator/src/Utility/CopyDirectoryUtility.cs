@@ -47,13 +47,13 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                  try
                  {
                      // Existing files with the same name are overwritten. A failed file is written
-                     // to the console and skipped, so the other files still copy.
+                     // to the error log and skipped, so the other files still copy.
                      fi.CopyTo(newFileName, true);
                  }
 
                  catch (Exception ex)
                  {
-                     Console.WriteLine(ex);
+                     UserMessage.SaveExceptionToLog(ex);
                  }
              }
 

@@ -54,7 +54,7 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                 {
                     // After the slash cleanup, a space or hyphen separates the whole part from the
                     // fraction; a hyphen takes precedence.
-                    string[] parts = input.Split(' ');
+                    string[] parts = input.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if (input.Contains("-"))
                     {
                         parts = input.Split('-');
@@ -72,6 +72,10 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                             fraction = parts[0];
                         }
                     }
+                    else
+                    {
+                        throw new FormatException("A length has at most a whole number and a fraction: " + input);
+                    }
 
                     string whole = "0";
                     if (parts.Length == 2)
@@ -87,16 +91,23 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                     }
 
                     // Example: "3 1/16" splits to "3" and "1/16", giving 3 + 1/16 = 3.0625. Extra
-                    // parts or text throw in Parse and end in the catch as false.
+                    // parts or text, a fraction without exactly one slash and a zero denominator
+                    // throw and end in the catch as false.
                     value = double.Parse(whole);
                     string[] parts2 = fraction.Split('/');
                     if (parts2.Length == 2)
                     {
                         double numerator = double.Parse(parts2[0]);
                         double denominator = double.Parse(parts2[1]);
-                        // A zero denominator does not throw for doubles; it yields infinity and
-                        // still returns true.
+                        if (denominator == 0)
+                        {
+                            throw new DivideByZeroException("The fraction's denominator is zero: " + input);
+                        }
                         value = value + numerator / denominator;
+                    }
+                    else
+                    {
+                        throw new FormatException("A fraction has one slash: " + input);
                     }
                     return true;
                 }

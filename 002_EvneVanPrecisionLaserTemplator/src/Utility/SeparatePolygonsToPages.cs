@@ -156,29 +156,26 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
 
                 foreach (Tuple<List<TemplateObject>, Polyline, int> tupleData in group)
                 {
-                    // A circle group is rebuilt from its Circle alone, so member objects added to
-                    // it above are not copied.
+                    // A circle group is rebuilt from its Circle; the lines and arcs added to it
+                    // above are copied below, as for any other group.
                     if (tupleData.Item2 is CirclePolyline)
                     {
                         CirclePolyline circle = (CirclePolyline)tupleData.Item2;
                         template.TemplateData.Circles.Add(new TemplateCircle(circle.Circle.CenterX, circle.Circle.CenterY, circle.Circle.Radius) { Page = page, Color = circle.Circle.Color });
                     }
-                    else
+                    foreach (TemplateObject obj in tupleData.Item1)
                     {
-                        foreach (TemplateObject obj in tupleData.Item1)
+                        TemplateLine line = obj as TemplateLine;
+                        TemplateArc arc = obj as TemplateArc;
+                        if (line != null)
                         {
-                            TemplateLine line = obj as TemplateLine;
-                            TemplateArc arc = obj as TemplateArc;
-                            if (line != null)
-                            {
-                                // New points and objects are made so the new page never shares
-                                // geometry with the source page.
-                                template.TemplateData.Lines.Add(new TemplateLine(new TemplatePoint(line.Point1.X, line.Point1.Y), new TemplatePoint(line.Point2.X, line.Point2.Y)) { Page = page, Color = line.Color });
-                            }
-                            else if (arc != null)
-                            {
-                                template.TemplateData.Arcs.Add(new TemplateArc(arc.CenterX, arc.CenterY, arc.Radius, arc.StartAngle, arc.EndAngle) { Page = page, Color = arc.Color });
-                            }
+                            // New points and objects are made so the new page never shares
+                            // geometry with the source page.
+                            template.TemplateData.Lines.Add(new TemplateLine(new TemplatePoint(line.Point1.X, line.Point1.Y), new TemplatePoint(line.Point2.X, line.Point2.Y)) { Page = page, Color = line.Color });
+                        }
+                        else if (arc != null)
+                        {
+                            template.TemplateData.Arcs.Add(new TemplateArc(arc.CenterX, arc.CenterY, arc.Radius, arc.StartAngle, arc.EndAngle) { Page = page, Color = arc.Color });
                         }
                     }
                 }
@@ -193,9 +190,9 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                 template.TemplateHistory.AddHistoryPage();
             }
 
-            // Ends on the last page in the list, which is the last one added when any group
-            // existed.
-            template.SwitchPage(template.TemplateData.Pages[template.TemplateData.Pages.Count - 1]);
+            // Ends on the last page added; with no group the view stays on the current page.
+            if (newGroup.Count > 0)
+                template.SwitchPage(template.TemplateData.Pages[template.TemplateData.Pages.Count - 1]);
             template.PushDataToView(false);
         }
     }

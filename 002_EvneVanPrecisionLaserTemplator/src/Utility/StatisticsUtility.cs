@@ -24,9 +24,10 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
 
                 List<Web.UserStatistic> webStats = PresenterContext.UserStatistics.GetStatsForUpdate();
 
+                Service.LaserTemplatorClient client = null;
                 try
                 {
-                    Service.LaserTemplatorClient client = LaserWebClient.CreateClient();
+                    client = LaserWebClient.CreateClient();
                     client.Open();
 
                     Service.UpdateStatisticsRequest request = new Service.UpdateStatisticsRequest();
@@ -65,6 +66,12 @@ namespace EvneVan.PrecisionLaserTemplator.Utility
                             Console.WriteLine(text);
                         }
                     }
+                }
+                finally
+                {
+                    // A failed call leaves the channel open; Abort releases it, and does nothing
+                    // after Close.
+                    if (client != null) client.Abort();
                 }
             }
             catch (Exception e)

@@ -37,10 +37,9 @@ namespace EvneVan.PrecisionLaserTemplator.View
                 //this sets the button to the default style if there is no text or if there is an
                 //image associated with it.
                 base.OnPaint( e );
+                return;
             }
 
-            // The custom drawing still runs after the base paint above, so text-less or image
-            // buttons are drawn twice.
             ButtonRenderer.DrawParentBackground( e.Graphics, ClientRectangle, this );
             ButtonRenderer.DrawButton( e.Graphics, ClientRectangle, state );
 

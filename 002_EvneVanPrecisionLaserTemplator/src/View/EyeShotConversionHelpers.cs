@@ -37,7 +37,7 @@ namespace EvneVan.PrecisionLaserTemplator.View
             }
             else
             {
-                entity.ColorMethod = devDept.Eyeshot.Entities.colorMethodType.byLayer;
+                entity.ColorMethod = devDept.Eyeshot.Entities.colorMethodType.byEntity;
             }
             // This runs for both branches.
             entity.Color = color.DrawColor;

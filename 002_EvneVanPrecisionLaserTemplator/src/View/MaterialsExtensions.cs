@@ -25,6 +25,8 @@ namespace EvneVan.PrecisionLaserTemplator.View
             dt.Columns.Add(new DataColumn("StoneColor", typeof(string)));
             // Keeps a reference to each Material so an edited row can find the entity to update.
             dt.Columns.Add(new DataColumn("Full", typeof(object)));
+            // A row added through the grid gets its Material added to this list.
+            dt.ExtendedProperties["Materials"] = materials;
             foreach (var m in materials)
             {
                 var row = dt.Rows.Add(m.MaterialName, m.Cost, m.Thickness, m.StoneColor, m);
@@ -45,11 +47,16 @@ namespace EvneVan.PrecisionLaserTemplator.View
         /// </summary>
         private static void OnRowChanged(object sender, DataRowChangeEventArgs e)
         {
-            var material = (Material) e.Row["Full"];
+            var material = e.Row["Full"] as Material;
+            if (material == null)
+            {
+                material = new Material(string.Empty, 0, string.Empty, string.Empty);
+                ((List<Material>) e.Row.Table.ExtendedProperties["Materials"]).Add(material);
+                e.Row["Full"] = material;
+            }
             material.MaterialName = e.Row["MaterialName"].ToString();
-            // A cleared Cost cell holds DBNull, which this cast cannot convert, so the handler
-            // throws.
-            material.Cost = (double) e.Row["Cost"];
+            // A cleared Cost cell holds DBNull, which is taken as no cost.
+            material.Cost = e.Row["Cost"] as double? ?? 0;
             material.Thickness = e.Row["Thickness"].ToString();
             material.StoneColor = e.Row["StoneColor"].ToString();
         }

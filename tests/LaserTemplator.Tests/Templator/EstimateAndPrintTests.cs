@@ -70,6 +70,7 @@ namespace LaserTemplator.Tests.Templator
             settings.AddColorCost(Color.FromArgb(0x12, 0x34, 0x56), 2.75);
             settings.Materials.Add(new Material("Granite", 55.25, "3cm", "Black"));
             settings.Materials.Add(new Material("Quartz", 61, "2cm", "White"));
+            settings.Materials.Add(new Material("Marble", 70, "", "Grey"));
 
             DomainFactory.Save(Path2("estimate.txt"), settings);
             EstimateSettings read = DomainFactory.Open<EstimateSettings>(Path2("estimate.txt"));
@@ -108,6 +109,17 @@ namespace LaserTemplator.Tests.Templator
             view[0]["StoneColor"] = "Blue";
             view[0].EndEdit();
             Assert.Equal(new object[] { "Granite", 60.5, "3cm", "Blue" }, new object[] { material.MaterialName, material.Cost, material.Thickness, material.StoneColor });
+
+            // A cleared cost is no cost; a row added through the grid becomes a new material of the list.
+            List<Material> materials = new List<Material> { material };
+            view = (DataView)materials.ToBindingList();
+            view[0]["Cost"] = DBNull.Value;
+            view[0].EndEdit();
+            DataRowView added = view.AddNew();
+            added["MaterialName"] = "Quartz";
+            added["Cost"] = 61.0;
+            added.EndEdit();
+            Assert.Equal(new[] { "Granite|0", "Quartz|61" }, materials.Select(m => m.MaterialName + "|" + m.Cost));
         }
 
         [Fact]
@@ -170,6 +182,8 @@ namespace LaserTemplator.Tests.Templator
             Rect(data, 0, 0, 40, 20, Color.Black);
             Rect(data, 5, 5, 10, 5, Color.Black);
             data.AddItem(new TemplateCircle(30, 10, 3) { Color = Color.Black });
+            data.AddItem(new TemplateCircle(300, 0, 5) { Color = Color.Black });
+            data.AddItem(new TemplateLine(new TemplatePoint(299, 0), new TemplatePoint(301, 0)) { Color = Color.Black });
             Rect(data, 100, 50, 10, 10, Color.Black);
             Rect(data, 200, 0, 10, 10, Color.Red);
             data.CurrentPage.Visibilities[Color.Red] = new LayerVisibility(false);
@@ -181,11 +195,13 @@ namespace LaserTemplator.Tests.Templator
 
             watcher = ModalWatcher.Run(SeparatePolygonsToPages.DoWork, "Continue");
             Assert.Single(watcher.Captions);
-            Assert.Equal(new[] { "Page 1", "Page 1 (1)", "Page 2" }, data.Pages.Select(p => p.Name));
-            Assert.Same(data.Pages[2], data.CurrentPage);
+            Assert.Equal(new[] { "Page 1", "Page 1 (1)", "Page 2", "Page 3" }, data.Pages.Select(p => p.Name));
+            Assert.Same(data.Pages[3], data.CurrentPage);
+            // The line inside the loose circle goes to the circle's page with it.
+            Assert.Equal(new[] { 1, 1 }, new[] { data.Pages[2].Circles.Count, data.Pages[2].Lines.Count });
             Page small = data.Pages[1];
             Assert.Equal(new[] { 0.0, 10.0 }, new[] { small.Lines.Min(l => l.Point1.Y), small.Lines.Max(l => l.Point1.X) });
-            Assert.Equal(new[] { 8, 1 }, new[] { data.Pages[2].Lines.Count, data.Pages[2].Circles.Count });
+            Assert.Equal(new[] { 8, 1 }, new[] { data.Pages[3].Lines.Count, data.Pages[3].Circles.Count });
             Assert.DoesNotContain(data.Pages.Skip(1).SelectMany(p => p.Lines), l => l.Color == Color.Red);
         }
 

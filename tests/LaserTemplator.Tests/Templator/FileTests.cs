@@ -185,6 +185,9 @@ namespace LaserTemplator.Tests.Templator
         {
             Write(Doc("job/job.l55"), DateTime.Now, Line(1));
             Write(Doc("d.dxf"), DateTime.Now.AddHours(-1), Line(1));
+            // Loose templates in a shared folder whose name holds a template's name.
+            Write(Doc("KitchenJobs/Kitchen.l55"), DateTime.Now.AddHours(-2), Line(1));
+            Write(Doc("KitchenJobs/Island.l55"), DateTime.Now.AddHours(-3), Line(1));
             ModalWatcher declined = Toolbar("Open", v => { Pick(v, FileSaveType.HardDrive, "job"); Press(v, "Delete"); }, "No");
             Assert.Contains("Are you sure you would like to delete 'job.l55'?", declined.Texts);
             Assert.True(File.Exists(Doc("job/job.l55")));
@@ -195,9 +198,13 @@ namespace LaserTemplator.Tests.Templator
                 Press(v, "Delete");
                 Pick(v, FileSaveType.HardDrive, "d");
                 Press(v, "Delete");
+                Pick(v, FileSaveType.HardDrive, "Kitchen");
+                Press(v, "Delete");
                 left = Names(v, FileSaveType.HardDrive);
             });
-            Assert.Empty(left);
+            Assert.Equal(new[] { "Island" }, left);
+            Assert.False(File.Exists(Doc("KitchenJobs/Kitchen.l55")));
+            Assert.True(File.Exists(Doc("KitchenJobs/Island.l55")));
             Assert.False(Directory.Exists(Doc("job")));
             Assert.False(File.Exists(Doc("d.dxf")));
             Assert.True(Directory.Exists(PresenterContext.UserDocuments));

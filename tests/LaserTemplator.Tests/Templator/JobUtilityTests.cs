@@ -17,6 +17,12 @@ namespace LaserTemplator.Tests.Templator
             Assert.True(InputParseUtility.TryParse("1/4", out value));
             Assert.Equal(0.25, value);
             Assert.False(InputParseUtility.TryParse("abc"));
+            Assert.True(InputParseUtility.TryParse("3  1/16", out value));
+            Assert.Equal(3.0625, value);
+            Assert.False(InputParseUtility.TryParse("3 1/16 2"));
+            Assert.False(InputParseUtility.TryParse("3 16"));
+            Assert.False(InputParseUtility.TryParse("3 1/2/4"));
+            Assert.False(InputParseUtility.TryParse("1/0"));
         }
 
         [Fact]

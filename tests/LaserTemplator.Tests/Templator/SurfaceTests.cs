@@ -103,7 +103,7 @@ namespace LaserTemplator.Tests.Templator
             Assert.Equal(2, viewport.Layers.Count);
             Assert.Equal(new[] { 0.5f, -0.5f }, viewport.Layers[1].LinePattern);
             Assert.Equal((colorMethodType.byEntity, 1, Color.Black), (dashed2.ColorMethod, dashed2.LayerIndex, dashed2.Color));
-            Assert.Equal((colorMethodType.byLayer, 0, Color.Red), (plain.ColorMethod, plain.LayerIndex, plain.Color));
+            Assert.Equal((colorMethodType.byEntity, 0, Color.Red), (plain.ColorMethod, plain.LayerIndex, plain.Color));
         }
 
         // Height of the caption's ink (drawn red) when the control paints itself.
@@ -133,6 +133,16 @@ namespace LaserTemplator.Tests.Templator
         {
             Assert.InRange(InkHeight(Caption(new AutoSizeButton(), 60)), 1, InkHeight(Caption(new AutoSizeButton(), 600)) * 0.6);
             Assert.InRange(InkHeight(Caption(new AutoSizeLabel { AutoSize = false }, 60)), 1, InkHeight(Caption(new AutoSizeLabel { AutoSize = false }, 600)) * 0.6);
+            // A button with an image keeps the default look, image included.
+            Bitmap image = new Bitmap(10, 10);
+            using (Graphics graphics = Graphics.FromImage(image))
+                graphics.Clear(Color.Blue);
+            using (Bitmap bitmap = new Bitmap(40, 30))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                    Raise(new AutoSizeButton { Size = bitmap.Size, Image = image }, "OnPaint", new PaintEventArgs(graphics, new Rectangle(Point.Empty, bitmap.Size)));
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(20, 15).ToArgb());
+            }
 
             FontRenderer renderer = new FontRenderer();
             ToolStripItem button = Caption((ToolStripItem)Activator.CreateInstance(typeof(Canvas).Assembly.GetType("EvneVan.PrecisionLaserTemplator.View.AutoSizeToolStripButton")), 60);

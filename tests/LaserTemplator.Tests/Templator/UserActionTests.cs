@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using EvneVan.PrecisionLaserTemplator.Entity;
@@ -65,6 +66,22 @@ namespace LaserTemplator.Tests.Templator
             Assert.Equal(0, arc.StartAngle, 6);
             Assert.Equal(90, arc.EndAngle, 6);
             AssertPoint(0, 10, arc.EndPoint);
+
+            // Gaps across 0/360: the end at 350 meets the crossing at 10; the start at 10 meets the crossing at 350.
+            double x = 10 * Math.Cos(Math.PI / 18), y = 10 * Math.Sin(Math.PI / 18);
+            arc = new TemplateArc(0, 0, 10, 200, 350);
+            template = NewTemplate(new View(), Line(x, 0, x, 5), arc);
+            template.SetUserAction(ActionMode.Extend);
+            template.UserClick(x, 4);
+            template.UserClick(0, -10);
+            Assert.Equal(new[] { 200, 10.0 }, new[] { arc.StartAngle, Math.Round(arc.EndAngle, 6) });
+
+            arc = new TemplateArc(0, 0, 10, 10, 60);
+            template = NewTemplate(new View(), Line(x + 0.4 * (-5 - x), -y + 0.4 * (8.66 + y), x + 0.6 * (-5 - x), -y + 0.6 * (8.66 + y)), arc);
+            template.SetUserAction(ActionMode.Extend);
+            template.UserClick(x + 0.5 * (-5 - x), -y + 0.5 * (8.66 + y));
+            template.UserClick(8.19, 5.74);
+            Assert.Equal(new[] { 350, 60.0 }, new[] { Math.Round(arc.StartAngle, 1), arc.EndAngle });
         }
 
         [Fact]

@@ -99,21 +99,21 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter.TemplateUserActions
 					double intAngle2 = arc.FindAngle(intersections[1]);
 					if (intAngle2 < 0)
 						intAngle2 = intAngle2 + 360;
-					// Angles are in degrees; a gap over 180 has 180 taken off rather than using
-					// 360 minus it, so 350 against 10 gives 160.
-					double den11 = Math.Abs(newArc.StartAngle - intAngle1);
+					// Angles are in degrees; a gap over 180 is taken the other way round the
+					// circle, so 350 against 10 gives 20.
+					double den11 = Math.Abs(newArc.StartAngle - intAngle1) % 360;
 					if (den11 > 180)
-						den11 = den11 - 180;
-					double den21 = Math.Abs(newArc.EndAngle - intAngle1);
+						den11 = 360 - den11;
+					double den21 = Math.Abs(newArc.EndAngle - intAngle1) % 360;
 					if (den21 > 180)
-						den21 = den21 - 180;
+						den21 = 360 - den21;
 					double dif1 = den11 < den21 ? den11 : den21;
-					double den12 = Math.Abs(newArc.StartAngle - intAngle2);
+					double den12 = Math.Abs(newArc.StartAngle - intAngle2) % 360;
 					if (den12 > 180)
-						den12 = den12 - 180;
-					double den22 = Math.Abs(newArc.EndAngle - intAngle2);
+						den12 = 360 - den12;
+					double den22 = Math.Abs(newArc.EndAngle - intAngle2) % 360;
 					if (den22 > 180)
-						den22 = den22 - 180;
+						den22 = 360 - den22;
 					double dif2 = den12 < den22 ? den12 : den22;
 					// Of two crossings, the one whose angle is nearer either end of the arc wins
 					// at first.
@@ -139,12 +139,12 @@ namespace EvneVan.PrecisionLaserTemplator.Presenter.TemplateUserActions
 				double angle = arc.FindAngle(intersection);
 				if (angle < 0)
 					angle += 360;
-				double dif11 = Math.Abs(newArc.StartAngle - angle);
+				double dif11 = Math.Abs(newArc.StartAngle - angle) % 360;
 				if (dif11 > 180)
-					dif11 = dif11 - 180;
-				double dif21 = Math.Abs(newArc.EndAngle - angle);
+					dif11 = 360 - dif11;
+				double dif21 = Math.Abs(newArc.EndAngle - angle) % 360;
 				if (dif21 > 180)
-					dif21 = dif21 - 180;
+					dif21 = 360 - dif21;
 				// The end angle nearer the crossing moves, so the arc grows or shrinks from that
 				// end only.
 				if (dif11 < dif21)
